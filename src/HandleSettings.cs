@@ -22,7 +22,7 @@ namespace mshtml_automation_demo
 
 		private static string FileName
 		{
-			get { return Path.Combine(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "Adsense-Alert"), "Settings.xml"); }
+			get { return Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "Adsense-Alert", "Settings.xml"); }
 		}
 
 		public void LoadSettings()

@@ -98,6 +98,7 @@ namespace Tests
 		{
 			server.Kill();
 			dns.Kill();
+			Save(null);
 		}
 	}
 }
