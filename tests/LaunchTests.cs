@@ -38,6 +38,24 @@ namespace Tests
 			StandIns.Call(launch, "timCheckForUpdatedAmount_Tick");
 		}
 
+		/// <summary>Opens Settings... from Launch's menu and, once the dialog is up, answers it.</summary>
+		private static void OpenSettings(Launch launch, Action<Control.ControlCollection> answer)
+		{
+			EventHandler fill = null;
+			fill = delegate
+			{
+				Application.Idle -= fill;
+				answer(launch.EditSettings.Controls);
+			};
+			Application.Idle += fill;
+			StandIns.Call(launch, "toolStripMenuItem2_Click");
+		}
+
+		private static string SettingsFile
+		{
+			get { return Path.Combine(Environment.GetEnvironmentVariable("XDG_CONFIG_HOME"), "Adsense-Alert", "Settings.xml"); }
+		}
+
 		/// <summary>Sets the amount that MainForm read, then runs Launch's check.</summary>
 		private static void Check(Launch launch, string amount)
 		{
@@ -60,18 +78,14 @@ namespace Tests
 		{
 			StandIns.Save(null);
 			Launch launch = Started();
-			EventHandler fill = null;
-			fill = delegate
+			OpenSettings(launch, controls =>
 			{
-				Application.Idle -= fill;
-				launch.EditSettings.Controls["txtFName"].Text = StandIns.User;
-				launch.EditSettings.Controls["txtPWord"].Text = StandIns.Password;
-				launch.EditSettings.Controls["txtGoal2"].Text = "5";
-				((CheckBox)launch.EditSettings.Controls["chkEmail2"]).Checked = true;
-				((Button)launch.EditSettings.Controls["btnOK"]).PerformClick();
-			};
-			Application.Idle += fill;
-			StandIns.Call(launch, "toolStripMenuItem2_Click");
+				controls["txtFName"].Text = StandIns.User;
+				controls["txtPWord"].Text = StandIns.Password;
+				controls["txtGoal2"].Text = "5";
+				((CheckBox)controls["chkEmail2"]).Checked = true;
+				((Button)controls["btnOK"]).PerformClick();
+			});
 
 			HandleSettings settings = new HandleSettings();
 			settings.LoadSettings();
@@ -80,8 +94,7 @@ namespace Tests
 			Assert.Equal("5", settings.xRow.Goal2);
 			Assert.True(settings.xRow.Email2);
 			Assert.False(settings.xRow.Popup2);
-			string file = Path.Combine(Environment.GetEnvironmentVariable("XDG_CONFIG_HOME"), "Adsense-Alert", "Settings.xml");
-			Assert.DoesNotContain(StandIns.Password, File.ReadAllText(file));
+			Assert.DoesNotContain(StandIns.Password, File.ReadAllText(SettingsFile));
 			Assert.Equal(1, launch.GetAmount.Task);
 		}
 
@@ -89,19 +102,14 @@ namespace Tests
 		public void SettingsDialogCancelSavesNothing()
 		{
 			StandIns.Save(row => row.FName = "");
-			string file = Path.Combine(Environment.GetEnvironmentVariable("XDG_CONFIG_HOME"), "Adsense-Alert", "Settings.xml");
-			string before = File.ReadAllText(file);
+			string before = File.ReadAllText(SettingsFile);
 			Launch launch = Started();
-			EventHandler fill = null;
-			fill = delegate
+			OpenSettings(launch, controls =>
 			{
-				Application.Idle -= fill;
-				launch.EditSettings.Controls["txtFName"].Text = StandIns.User;
-				((Button)launch.EditSettings.Controls["btnCancel"]).PerformClick();
-			};
-			Application.Idle += fill;
-			StandIns.Call(launch, "toolStripMenuItem2_Click");
-			Assert.Equal(before, File.ReadAllText(file));
+				controls["txtFName"].Text = StandIns.User;
+				((Button)controls["btnCancel"]).PerformClick();
+			});
+			Assert.Equal(before, File.ReadAllText(SettingsFile));
 			Assert.Equal(0, launch.GetAmount.Task);
 		}
 
