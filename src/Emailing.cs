@@ -30,8 +30,8 @@ namespace mshtml_automation_demo
                 message.Body = "Congratulations, you've just passed one of your daily Adsense goals, "
                     + "so far today you've made " + pAmount;
                 SmtpClient smtp = new SmtpClient();
-                // Timeout is in milliseconds, so each attempt is limited to 10 ms.
-                smtp.Timeout = 10;
+                // Timeout is in milliseconds, so each attempt is limited to 10 seconds.
+                smtp.Timeout = 10000;
 
                 MXRecord[] mxRecords = MXLookup.LookupForDomain(pTo);
                 foreach (MXRecord mx in mxRecords)
@@ -52,6 +52,8 @@ namespace mshtml_automation_demo
                         }
                     }
                 }
+                smtp.Dispose();
+                message.Dispose();
             }
             catch
             {

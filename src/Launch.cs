@@ -232,8 +232,10 @@ namespace mshtml_automation_demo
 				WebRequest = null;
 				return true;
 			}
-			catch
+			catch (Exception ex)
 			{
+				// An HTTP error status still carries a response; closing it frees its connection.
+				(ex as System.Net.WebException)?.Response?.Close();
 				WebRequest = null;
 				return false;
 			}

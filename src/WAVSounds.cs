@@ -127,18 +127,23 @@ namespace mshtml_automation_demo
 						String k = doc3.body.innerHTML;
 						k=k.ToLower();
 						// A page that still contains "loadingdiv" is skipped, and the next
-						// DocumentComplete tries again.
-						if (k.IndexOf("loadingdiv")<0) 
+						// DocumentComplete tries again. So is a page without the "color: green"
+						// marker, such as an error page, once MyAmount reads "error".
+						if (k.IndexOf("color: green")<0)
+						{
+							this.MyAmount="error";
+						}
+						else if (k.IndexOf("loadingdiv")<0) 
 						{
 							// Takes 20 characters starting 15 past the marker. For example,
 							// '>$12.34&nbsp;' loses '>$' below and is then cut at '&' to '12.34'.
-							// An '&' must fall within those 20 characters or Substring throws.
+							// Without an '&' within those 20 characters the amount reads "error".
 							this.MyAmount=k.Substring(k.IndexOf("color: green")+15,20);
 							if (this.MyAmount.IndexOf("$")>0)
 							{
 								this.MyAmount=this.MyAmount.Substring(2,this.MyAmount.Length-2);
 							}
-							this.MyAmount=this.MyAmount.Substring(0,this.MyAmount.IndexOf("&"));
+							this.MyAmount=this.MyAmount.IndexOf("&")<0 ? "error" : this.MyAmount.Substring(0,this.MyAmount.IndexOf("&"));
 							Task++;
 						}
 						break;

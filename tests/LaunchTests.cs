@@ -38,6 +38,23 @@ namespace Tests
 			StandIns.Call(launch, "timCheckForUpdatedAmount_Tick");
 		}
 
+		/// <summary>Loads a page with the given body into MainForm's browser at the step that reads
+		/// the earnings page, then runs Launch's check.</summary>
+		private static void Read(Launch launch, string body)
+		{
+			string page = Path.GetTempFileName();
+			File.WriteAllText(page, "<html><body>" + body + "</body></html>");
+			launch.GetAmount.Task = 2;
+			bool loaded = false;
+			AxSHDocVw.AxWebBrowser browser = StandIns.Field<AxSHDocVw.AxWebBrowser>(launch.GetAmount, "axWebBrowser1");
+			browser.DocumentComplete += delegate { loaded = true; };
+			object url = new Uri(page).AbsoluteUri, none = null;
+			browser.Navigate2(ref url, ref none, ref none, ref none, ref none);
+			StandIns.Wait(() => loaded);
+			File.Delete(page);
+			StandIns.Call(launch, "timCheckForUpdatedAmount_Tick");
+		}
+
 		/// <summary>Opens Settings... from Launch's menu and, once the dialog is up, answers it.</summary>
 		private static void OpenSettings(Launch launch, Action<Control.ControlCollection> answer)
 		{
@@ -122,6 +139,14 @@ namespace Tests
 			Assert.Equal(StandIns.Amount, launch.Amount);
 			Assert.Equal("$" + StandIns.Amount, StandIns.Field<NotifyIcon>(launch, "nfyLaunch").Text);
 			Assert.True(launch.AllowedToShowAmountYN);
+
+			// A page without the marker, or with no '&' after the amount, is no reading.
+			foreach (string body in new[] { "<p>Try later</p>", "<span style=\"color: green; \">$1234567890123456789.00&nbsp;USD</span>" })
+			{
+				Read(launch, body);
+				Assert.Equal(StandIns.Amount, launch.Amount);
+				Assert.Equal("Adsense unavailable OR wrong login details supplied", StandIns.Field<NotifyIcon>(launch, "nfyLaunch").Text);
+			}
 		}
 
 		[Fact]
