@@ -29,12 +29,13 @@ namespace Tests
 			row.PWord = password;
 		}
 
-		/// <summary>Waits for the sign-in page and the page that answers it, then runs Launch's check.</summary>
-		private static void Fetch(Launch launch)
+		/// <summary>Waits for the sign-in page and the page that answers it (or for the given count of
+		/// pages), then runs Launch's check.</summary>
+		private static void Fetch(Launch launch, int count = 2)
 		{
 			int pages = 0;
 			StandIns.Field<AxSHDocVw.AxWebBrowser>(launch.GetAmount, "axWebBrowser1").DocumentComplete += delegate { pages++; };
-			StandIns.Wait(() => pages == 2);
+			StandIns.Wait(() => pages == count);
 			StandIns.Call(launch, "timCheckForUpdatedAmount_Tick");
 		}
 
@@ -45,14 +46,10 @@ namespace Tests
 			string page = Path.GetTempFileName();
 			File.WriteAllText(page, "<html><body>" + body + "</body></html>");
 			launch.GetAmount.Task = 2;
-			bool loaded = false;
-			AxSHDocVw.AxWebBrowser browser = StandIns.Field<AxSHDocVw.AxWebBrowser>(launch.GetAmount, "axWebBrowser1");
-			browser.DocumentComplete += delegate { loaded = true; };
 			object url = new Uri(page).AbsoluteUri, none = null;
-			browser.Navigate2(ref url, ref none, ref none, ref none, ref none);
-			StandIns.Wait(() => loaded);
+			StandIns.Field<AxSHDocVw.AxWebBrowser>(launch.GetAmount, "axWebBrowser1").Navigate2(ref url, ref none, ref none, ref none, ref none);
+			Fetch(launch, 1);
 			File.Delete(page);
-			StandIns.Call(launch, "timCheckForUpdatedAmount_Tick");
 		}
 
 		/// <summary>Opens Settings... from Launch's menu and, once the dialog is up, answers it.</summary>
