@@ -198,11 +198,11 @@ namespace mshtml_automation_demo
 			{
 				// Restores the normal 20-minute period after a spell of 20-second offline retries.
 				timUpdateAmount.Interval = 1200000;
-				HandleSettings _foo=new HandleSettings();
-				_foo.LoadSettings();
+				HandleSettings settings=new HandleSettings();
+				settings.LoadSettings();
 				// Unlike MainForm, this also rejects an empty FName, so a blank user name never
 				// starts a sign-in.
-				if (!_foo.xRow.IsFNameNull() && !_foo.xRow.IsPWordNull() && _foo.xRow.FName!="")
+				if (!settings.xRow.IsFNameNull() && !settings.xRow.IsPWordNull() && settings.xRow.FName!="")
 				{
 					nfyLaunch.Text = "Please wait whilst data is retrieved from Adsense";
 					this.GetAmount.Task = 1;  // 1 is login sequence		
@@ -290,19 +290,19 @@ namespace mshtml_automation_demo
 					// Updated only after CheckForGoals, so the comparison above always uses the
 					// previous reading.
 					LastAmount = float.Parse(this.Amount);
-					HandleSettings _foo=new HandleSettings();
-					_foo.LoadSettings();
+					HandleSettings settings=new HandleSettings();
+					settings.LoadSettings();
 					try
 					{
 						// Posting failures, including a null field failing base64Encode, are
 						// swallowed so they never stop the goal checks.
-						if (_foo.xRow.TakePart)
+						if (settings.xRow.TakePart)
 						{
 							Post.DoPost.PostSubmitter post = new Post.DoPost.PostSubmitter();
 							post.Url = "http://www.earningsboard.example/AdsenseUpdate.aspx";
-							post.PostItems.Add("email", base64Encode(_foo.xRow.FName));
-							post.PostItems.Add("link",base64Encode(_foo.xRow.YourURL));
-							post.PostItems.Add("text",base64Encode(_foo.xRow.YourLinkText));
+							post.PostItems.Add("email", base64Encode(settings.xRow.FName));
+							post.PostItems.Add("link",base64Encode(settings.xRow.YourURL));
+							post.PostItems.Add("text",base64Encode(settings.xRow.YourLinkText));
 							post.PostItems.Add("amount",base64Encode(this.Amount));
 							post.Type = Post.DoPost.PostSubmitter.PostTypeEnum.Post; 
 							post.Post();
@@ -388,8 +388,8 @@ namespace mshtml_automation_demo
 			// float.Parse uses the current culture, so the decimal separator in the amount and the
 			// goals must match it.
 			float CurrentAmount = float.Parse(this.Amount);
-			HandleSettings _foo=new HandleSettings();
-			_foo.LoadSettings();
+			HandleSettings settings=new HandleSettings();
+			settings.LoadSettings();
 
 			// A missing or empty goal gets a very large figure, so it is only passed by an amount
 			// above that figure.
@@ -399,75 +399,75 @@ namespace mshtml_automation_demo
 			bool[] Emails = {false,false,false,false,false};
 
 			// Add Goals 
-			if (!_foo.xRow.IsGoal1Null())
+			if (!settings.xRow.IsGoal1Null())
 			{
-				if (_foo.xRow.Goal1=="")
+				if (settings.xRow.Goal1=="")
 				{
 					Goals[0]="9999999";
 				}
 				else
 				{
-					Goals[0]=Convert.ToString(_foo.xRow.Goal1);
+					Goals[0]=Convert.ToString(settings.xRow.Goal1);
 				}
 			}
 			else
 			{
 				Goals[0]="9999999";
 			}
-			if (!_foo.xRow.IsGoal2Null())
+			if (!settings.xRow.IsGoal2Null())
 			{
-				if (_foo.xRow.Goal2=="")
+				if (settings.xRow.Goal2=="")
 				{
 					Goals[1]="99999999";
 				}
 				else
 				{
-					Goals[1]=_foo.xRow.Goal2;
+					Goals[1]=settings.xRow.Goal2;
 				}
 			}
 			else
 			{
 				Goals[1]="99999999";
 			}
-			if (!_foo.xRow.IsGoal3Null())
+			if (!settings.xRow.IsGoal3Null())
 			{
-				if (_foo.xRow.Goal3=="")
+				if (settings.xRow.Goal3=="")
 				{
 					Goals[2]="999999999";
 				}
 				else
 				{
-					Goals[2]=_foo.xRow.Goal3;
+					Goals[2]=settings.xRow.Goal3;
 				}
 			}
 			else
 			{
 				Goals[2]="999999999";
 			}
-			if (!_foo.xRow.IsGoal4Null())
+			if (!settings.xRow.IsGoal4Null())
 			{
-				if (_foo.xRow.Goal4=="")
+				if (settings.xRow.Goal4=="")
 				{
 					Goals[3]="9999999999";
 				}
 				else
 				{
-					Goals[3]=_foo.xRow.Goal4;
+					Goals[3]=settings.xRow.Goal4;
 				}
 			}
 			else
 			{
 				Goals[3]="9999999999";
 			}
-			if (!_foo.xRow.IsGoal5Null())
+			if (!settings.xRow.IsGoal5Null())
 			{
-				if (_foo.xRow.Goal5=="")
+				if (settings.xRow.Goal5=="")
 				{
 					Goals[4]="99999999999";
 				}
 				else
 				{
-					Goals[4]=_foo.xRow.Goal5;
+					Goals[4]=settings.xRow.Goal5;
 				}
 			}
 			else
@@ -476,41 +476,41 @@ namespace mshtml_automation_demo
 			}
 
 			// Add Sounds
-			if (!_foo.xRow.IsSound1Null())
+			if (!settings.xRow.IsSound1Null())
 			{
-				Sounds[0] = _foo.xRow.Sound1;
+				Sounds[0] = settings.xRow.Sound1;
 			}
 			else
 			{
 				Sounds[0] = "";
 			}	
-			if (!_foo.xRow.IsSound2Null())
+			if (!settings.xRow.IsSound2Null())
 			{
-				Sounds[1] = _foo.xRow.Sound2;
+				Sounds[1] = settings.xRow.Sound2;
 			}
 			else
 			{
 				Sounds[1] = "";
 			}		
-			if (!_foo.xRow.IsSound3Null())
+			if (!settings.xRow.IsSound3Null())
 			{
-				Sounds[2] = _foo.xRow.Sound3;
+				Sounds[2] = settings.xRow.Sound3;
 			}
 			else
 			{
 				Sounds[2] = "";
 			}
-			if (!_foo.xRow.IsSound4Null())
+			if (!settings.xRow.IsSound4Null())
 			{
-				Sounds[3] = _foo.xRow.Sound4;
+				Sounds[3] = settings.xRow.Sound4;
 			}
 			else
 			{
 				Sounds[3] = "";
 			}	
-			if (!_foo.xRow.IsSound5Null())
+			if (!settings.xRow.IsSound5Null())
 			{
-				Sounds[4] = _foo.xRow.Sound5;
+				Sounds[4] = settings.xRow.Sound5;
 			}
 			else
 			{
@@ -518,47 +518,47 @@ namespace mshtml_automation_demo
 			}	
 
 			// Add Popup flags
-			if (!_foo.xRow.IsPopup1Null())
+			if (!settings.xRow.IsPopup1Null())
 			{
-				Popups[0] = _foo.xRow.Popup1;
+				Popups[0] = settings.xRow.Popup1;
 			}
-			if (!_foo.xRow.IsPopup2Null())
+			if (!settings.xRow.IsPopup2Null())
 			{
-				Popups[1] = _foo.xRow.Popup2;
+				Popups[1] = settings.xRow.Popup2;
 			}
-			if (!_foo.xRow.IsPopup3Null())
+			if (!settings.xRow.IsPopup3Null())
 			{
-				Popups[2] = _foo.xRow.Popup3;
+				Popups[2] = settings.xRow.Popup3;
 			}
-			if (!_foo.xRow.IsPopup4Null())
+			if (!settings.xRow.IsPopup4Null())
 			{
-				Popups[3] = _foo.xRow.Popup4;
+				Popups[3] = settings.xRow.Popup4;
 			}
-			if (!_foo.xRow.IsPopup5Null())
+			if (!settings.xRow.IsPopup5Null())
 			{
-				Popups[4] = _foo.xRow.Popup5;
+				Popups[4] = settings.xRow.Popup5;
 			}
 	
 			// Add Email flags
-			if (!_foo.xRow.IsEmail1Null())
+			if (!settings.xRow.IsEmail1Null())
 			{
-				Emails[0] = _foo.xRow.Email1;
+				Emails[0] = settings.xRow.Email1;
 			}
-			if (!_foo.xRow.IsEmail2Null())
+			if (!settings.xRow.IsEmail2Null())
 			{
-				Emails[1] = _foo.xRow.Email2;
+				Emails[1] = settings.xRow.Email2;
 			}
-			if (!_foo.xRow.IsEmail3Null())
+			if (!settings.xRow.IsEmail3Null())
 			{
-				Emails[2] = _foo.xRow.Email3;
+				Emails[2] = settings.xRow.Email3;
 			}
-			if (!_foo.xRow.IsEmail4Null())
+			if (!settings.xRow.IsEmail4Null())
 			{
-				Emails[3] = _foo.xRow.Email4;
+				Emails[3] = settings.xRow.Email4;
 			}
-			if (!_foo.xRow.IsEmail5Null())
+			if (!settings.xRow.IsEmail5Null())
 			{
-				Emails[4] = _foo.xRow.Email5;
+				Emails[4] = settings.xRow.Email5;
 			}
 
 			// Cycle through goals
@@ -590,7 +590,7 @@ namespace mshtml_automation_demo
 
 			if (GoalEmail)
 			{
-				Emailing.SendAlert(_foo.xRow.EmailAlert.ToString(),"$" + this.Amount);
+				Emailing.SendAlert(settings.xRow.EmailAlert.ToString(),"$" + this.Amount);
 			}
 
 			// Only the sound of the highest-numbered goal passed in this check plays, and only if

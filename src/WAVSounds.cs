@@ -156,12 +156,12 @@ namespace mshtml_automation_demo
 				this.blSuccess=true;
 				try
 				{
-					HandleSettings _foo=new HandleSettings();
-					_foo.LoadSettings();
-					if (!_foo.xRow.IsFNameNull() && !_foo.xRow.IsPWordNull())
+					HandleSettings settings=new HandleSettings();
+					settings.LoadSettings();
+					if (!settings.xRow.IsFNameNull() && !settings.xRow.IsPWordNull())
 					{
-						Username = _foo.xRow.FName;
-						Password = _foo.xRow.PWord;
+						Username = settings.xRow.FName;
+						Password = settings.xRow.PWord;
 						object Url = "https://www.google.com/accounts/ServiceLogin?service=adsense&hl=en-GB&ltmpl=login&ifr=true&passive=true&rm=hide&fpui=3&nui=15&alwf=true&continue=https%3A%2F%2Fwww.google.com%2Fadsense%2Fgaiaauth&followup=https%3A%2F%2Fwww.google.com%2Fadsense%2Fgaiaauth";
 						object targetFrameName="";
 						object o=0;
