@@ -105,9 +105,7 @@ namespace mshtml_automation_demo
 		
 			private void axWebBrowser1_DocumentComplete(object sender, AxSHDocVw.DWebBrowserEvents2_DocumentCompleteEvent e)
 			{
-				HTMLDocument doc3;
-				doc3 = new HTMLDocumentClass();
-				doc3=(mshtml.HTMLDocument)axWebBrowser1.Document;
+				HTMLDocument doc=(mshtml.HTMLDocument)axWebBrowser1.Document;
 				HTMLInputElement txtLogin;
 				HTMLInputElement txtPassword;
 				// Task 1 fills in and submits the sign-in form, and 2 reads the earnings page. Any
@@ -115,16 +113,16 @@ namespace mshtml_automation_demo
 				switch (Task)
 				{
 					case 1 :		// login sequence
-						txtLogin=(mshtml.HTMLInputElement)doc3.all.item("Email",0);
-						txtPassword=(mshtml.HTMLInputElement)doc3.all.item("Passwd",0);
+						txtLogin=(mshtml.HTMLInputElement)doc.all.item("Email",0);
+						txtPassword=(mshtml.HTMLInputElement)doc.all.item("Passwd",0);
 						txtLogin.value=this.Username;
 						txtPassword.value=this.Password;
-						mshtml.HTMLInputElement cmdLogin = (mshtml.HTMLInputElement)doc3.all.item("null", 0);
+						mshtml.HTMLInputElement cmdLogin = (mshtml.HTMLInputElement)doc.all.item("null", 0);
 						cmdLogin.click();
 						Task++;
 						break;
 					case 2:
-						String k = doc3.body.innerHTML;
+						String k = doc.body.innerHTML;
 						k=k.ToLower();
 						// A page that still contains "loadingdiv" is skipped, and the next
 						// DocumentComplete tries again. So is a page without the "color: green"

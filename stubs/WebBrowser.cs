@@ -79,7 +79,7 @@ namespace AxSHDocVw
                 }
                 BeginInvoke((MethodInvoker)delegate
                 {
-                    Document = new mshtml.HTMLDocumentClass(this, new Uri(url), html);
+                    Document = new mshtml.HTMLDocument(this, new Uri(url), html);
                     foreach (Delegate handler in DocumentComplete.GetInvocationList())
                     {
                         try
@@ -185,12 +185,5 @@ namespace mshtml
         {
             get { return new IHTMLElement(html.DocumentNode.Descendants("body").First(), this); }
         }
-    }
-
-    public class HTMLDocumentClass : HTMLDocument
-    {
-        public HTMLDocumentClass() : this(null, null, "<html><body></body></html>") { }
-
-        internal HTMLDocumentClass(AxSHDocVw.AxWebBrowser browser, Uri url, string text) : base(browser, url, text) { }
     }
 }
