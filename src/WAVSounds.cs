@@ -122,21 +122,21 @@ namespace mshtml_automation_demo
 						Task++;
 						break;
 					case 2:
-						String k = doc.body.innerHTML;
-						k=k.ToLower();
+						String html = doc.body.innerHTML;
+						html=html.ToLower();
 						// A page that still contains "loadingdiv" is skipped, and the next
 						// DocumentComplete tries again. So is a page without the "color: green"
 						// marker, such as an error page, once MyAmount reads "error".
-						if (k.IndexOf("color: green")<0)
+						if (html.IndexOf("color: green")<0)
 						{
 							this.MyAmount="error";
 						}
-						else if (k.IndexOf("loadingdiv")<0) 
+						else if (html.IndexOf("loadingdiv")<0) 
 						{
 							// Takes 20 characters starting 15 past the marker. For example,
 							// '>$12.34&nbsp;' loses '>$' below and is then cut at '&' to '12.34'.
 							// Without an '&' within those 20 characters the amount reads "error".
-							this.MyAmount=k.Substring(k.IndexOf("color: green")+15,20);
+							this.MyAmount=html.Substring(html.IndexOf("color: green")+15,20);
 							if (this.MyAmount.IndexOf("$")>0)
 							{
 								this.MyAmount=this.MyAmount.Substring(2,this.MyAmount.Length-2);
