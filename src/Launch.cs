@@ -23,8 +23,8 @@ namespace mshtml_automation_demo
 		public frmEditSettings EditSettings;
 		private System.Windows.Forms.NotifyIcon nfyLaunch;
 		private System.Windows.Forms.ContextMenuStrip cmNotify;
-		private System.Windows.Forms.ToolStripMenuItem toolStripMenuItem1;
-		private System.Windows.Forms.ToolStripMenuItem toolStripMenuItem2;
+		private System.Windows.Forms.ToolStripMenuItem exitToolStripMenuItem;
+		private System.Windows.Forms.ToolStripMenuItem settingsToolStripMenuItem;
 		private System.Windows.Forms.ToolStripMenuItem menuShowEarnings;
 		private System.Windows.Forms.ToolStripMenuItem adsenseLoginToolStripMenuItem;
 		private System.Windows.Forms.ToolStripMenuItem homePageToolStripMenuItem;
@@ -66,10 +66,10 @@ namespace mshtml_automation_demo
 			this.nfyLaunch = new System.Windows.Forms.NotifyIcon(this.components);
 			this.cmNotify = new System.Windows.Forms.ContextMenuStrip(this.components);
 			this.menuShowEarnings = new System.Windows.Forms.ToolStripMenuItem();
-			this.toolStripMenuItem2 = new System.Windows.Forms.ToolStripMenuItem();
+			this.settingsToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
 			this.adsenseLoginToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
 			this.homePageToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
-			this.toolStripMenuItem1 = new System.Windows.Forms.ToolStripMenuItem();
+			this.exitToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
 			this.cmNotify.SuspendLayout();
 			this.SuspendLayout();
 			// 
@@ -102,10 +102,10 @@ namespace mshtml_automation_demo
 			this.cmNotify.BackgroundImageLayout = System.Windows.Forms.ImageLayout.None;
 			this.cmNotify.Items.AddRange(new System.Windows.Forms.ToolStripItem[] {
             this.menuShowEarnings,
-            this.toolStripMenuItem2,
+            this.settingsToolStripMenuItem,
             this.adsenseLoginToolStripMenuItem,
             this.homePageToolStripMenuItem,
-            this.toolStripMenuItem1});
+            this.exitToolStripMenuItem});
 			this.cmNotify.Name = "cmNotify";
 			this.cmNotify.ShowImageMargin = false;
 			this.cmNotify.Size = new System.Drawing.Size(143, 114);
@@ -118,12 +118,12 @@ namespace mshtml_automation_demo
 			this.menuShowEarnings.Visible = false;
 			this.menuShowEarnings.Click += new System.EventHandler(this.nfyLaunch_DoubleClick);
 			// 
-			// toolStripMenuItem2
+			// settingsToolStripMenuItem
 			// 
-			this.toolStripMenuItem2.Name = "toolStripMenuItem2";
-			this.toolStripMenuItem2.Size = new System.Drawing.Size(142, 22);
-			this.toolStripMenuItem2.Text = "Settings...";
-			this.toolStripMenuItem2.Click += new System.EventHandler(this.toolStripMenuItem2_Click);
+			this.settingsToolStripMenuItem.Name = "settingsToolStripMenuItem";
+			this.settingsToolStripMenuItem.Size = new System.Drawing.Size(142, 22);
+			this.settingsToolStripMenuItem.Text = "Settings...";
+			this.settingsToolStripMenuItem.Click += new System.EventHandler(this.settingsToolStripMenuItem_Click);
 			// 
 			// adsenseLoginToolStripMenuItem
 			// 
@@ -139,12 +139,12 @@ namespace mshtml_automation_demo
 			this.homePageToolStripMenuItem.Text = "Home Page...";
 			this.homePageToolStripMenuItem.Click += new System.EventHandler(this.homePageToolStripMenuItem_Click);
 			// 
-			// toolStripMenuItem1
+			// exitToolStripMenuItem
 			// 
-			this.toolStripMenuItem1.Name = "toolStripMenuItem1";
-			this.toolStripMenuItem1.Size = new System.Drawing.Size(142, 22);
-			this.toolStripMenuItem1.Text = "Exit";
-			this.toolStripMenuItem1.Click += new System.EventHandler(this.toolStripMenuItem1_Click);
+			this.exitToolStripMenuItem.Name = "exitToolStripMenuItem";
+			this.exitToolStripMenuItem.Size = new System.Drawing.Size(142, 22);
+			this.exitToolStripMenuItem.Text = "Exit";
+			this.exitToolStripMenuItem.Click += new System.EventHandler(this.exitToolStripMenuItem_Click);
 			// 
 			// Launch
 			// 
@@ -357,12 +357,12 @@ namespace mshtml_automation_demo
 			}
 		}
 
-		private void toolStripMenuItem1_Click(object sender, System.EventArgs e)
+		private void exitToolStripMenuItem_Click(object sender, System.EventArgs e)
 		{
 			Application.Exit();
 		}
 
-		private void toolStripMenuItem2_Click(object sender, System.EventArgs e)
+		private void settingsToolStripMenuItem_Click(object sender, System.EventArgs e)
 		{
 			// Only a save confirmed with OK re-arms all goals and starts a fresh fetch
 			// immediately.

@@ -62,7 +62,7 @@ namespace Tests
 				answer(launch.EditSettings.Controls);
 			};
 			Application.Idle += fill;
-			StandIns.Call(launch, "toolStripMenuItem2_Click");
+			StandIns.Call(launch, "settingsToolStripMenuItem_Click");
 		}
 
 		private static string SettingsFile
