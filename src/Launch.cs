@@ -206,7 +206,7 @@ namespace mshtml_automation_demo
 				{
 					nfyLaunch.Text = "Please wait whilst data is retrieved from Adsense";
 					this.GetAmount.Task = 1;  // 1 is login sequence		
-					this.GetAmount.button1_Click(null,null);
+					this.GetAmount.btnLogin_Click(null,null);
 					this.timCheckForUpdatedAmount.Enabled=true;
 				}
 			}

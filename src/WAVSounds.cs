@@ -20,14 +20,14 @@ namespace mshtml_automation_demo
 
 	#region MainForm
 		/// <summary>
-		/// Hidden browser host driven by Launch. Launch sets Task to 1 and calls button1_Click, and
+		/// Hidden browser host driven by Launch. Launch sets Task to 1 and calls btnLogin_Click, and
 		/// each DocumentComplete then moves one step further.
 		/// </summary>
 		public class MainForm : System.Windows.Forms.Form
 		{
 			private AxSHDocVw.AxWebBrowser axWebBrowser1;	
 			public int Task=0;
-			private System.Windows.Forms.Button button1;
+			private System.Windows.Forms.Button btnLogin;
 			public string MyAmount;
 			public bool blSuccess;
 			private string Username;
@@ -60,20 +60,20 @@ namespace mshtml_automation_demo
 			private void InitializeComponent()
 			{
 				System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(MainForm));
-				this.button1 = new System.Windows.Forms.Button();
+				this.btnLogin = new System.Windows.Forms.Button();
 				this.axWebBrowser1 = new AxSHDocVw.AxWebBrowser();
 				((System.ComponentModel.ISupportInitialize)(this.axWebBrowser1)).BeginInit();
 				this.SuspendLayout();
 				// 
-				// button1
+				// btnLogin
 				// 
-				this.button1.Location = new System.Drawing.Point(51, 235);
-				this.button1.Name = "button1";
-				this.button1.Size = new System.Drawing.Size(108, 34);
-				this.button1.TabIndex = 1;
-				this.button1.Text = "button1";
-				this.button1.UseVisualStyleBackColor = true;
-				this.button1.Click += new System.EventHandler(this.button1_Click);
+				this.btnLogin.Location = new System.Drawing.Point(51, 235);
+				this.btnLogin.Name = "btnLogin";
+				this.btnLogin.Size = new System.Drawing.Size(108, 34);
+				this.btnLogin.TabIndex = 1;
+				this.btnLogin.Text = "button1";
+				this.btnLogin.UseVisualStyleBackColor = true;
+				this.btnLogin.Click += new System.EventHandler(this.btnLogin_Click);
 				// 
 				// axWebBrowser1
 				// 
@@ -88,7 +88,7 @@ namespace mshtml_automation_demo
 				// 
 				this.AutoScaleBaseSize = new System.Drawing.Size(5, 13);
 				this.ClientSize = new System.Drawing.Size(616, 382);
-				this.Controls.Add(this.button1);
+				this.Controls.Add(this.btnLogin);
 				this.Controls.Add(this.axWebBrowser1);
 				this.Name = "MainForm";
 				this.Text = "Microsoft WebBrowser Automation";
@@ -147,7 +147,7 @@ namespace mshtml_automation_demo
 						break;
 				}
 			}
-			public void button1_Click(object sender, System.EventArgs e)
+			public void btnLogin_Click(object sender, System.EventArgs e)
 			{
 				// Set before navigating, so it only means navigation started. Launch may read
 				// MyAmount before Task 2 has refreshed it.
