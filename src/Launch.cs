@@ -323,10 +323,9 @@ namespace mshtml_automation_demo
 		{
 			try
 			{
-				// A null data throws at data.Length, and the error is rethrown as a plain
+				// A null data throws in GetBytes, and the error is rethrown as a plain
 				// Exception.
-				byte[] encData_byte = new byte[data.Length];
-				encData_byte = System.Text.Encoding.UTF8.GetBytes(data);
+				byte[] encData_byte = System.Text.Encoding.UTF8.GetBytes(data);
 				string encodedData = Convert.ToBase64String(encData_byte);
 				return encodedData;
 			}
@@ -407,7 +406,7 @@ namespace mshtml_automation_demo
 				}
 				else
 				{
-					Goals[0]=Convert.ToString(settings.xRow.Goal1);
+					Goals[0]=settings.xRow.Goal1;
 				}
 			}
 			else
@@ -590,7 +589,7 @@ namespace mshtml_automation_demo
 
 			if (GoalEmail)
 			{
-				Emailing.SendAlert(settings.xRow.EmailAlert.ToString(),"$" + this.Amount);
+				Emailing.SendAlert(settings.xRow.EmailAlert,"$" + this.Amount);
 			}
 
 			// Only the sound of the highest-numbered goal passed in this check plays, and only if
