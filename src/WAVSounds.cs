@@ -34,8 +34,7 @@ namespace mshtml_automation_demo
 			private string Password;
 			private System.ComponentModel.Container components = null;
 
-			public 
-				MainForm()
+			public MainForm()
 			{
 				InitializeComponent();
 			}			
