@@ -92,13 +92,13 @@ namespace mshtml_automation_demo
 				this.Name = "MainForm";
 				this.Text = "Microsoft WebBrowser Automation";
 				this.WindowState = System.Windows.Forms.FormWindowState.Minimized;
-				this.Load += new System.EventHandler(this.FrmMain_Load);
+				this.Load += new System.EventHandler(this.MainForm_Load);
 				((System.ComponentModel.ISupportInitialize)(this.axWebBrowser1)).EndInit();
 				this.ResumeLayout(false);
 			}
 			#endregion
 
-			private void FrmMain_Load(object sender, System.EventArgs e)
+			private void MainForm_Load(object sender, System.EventArgs e)
 			{
 			}
 		
